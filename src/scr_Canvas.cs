@@ -1,0 +1,19 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class scr_Canvas : MonoBehaviour
+{
+    void Start()
+    {
+        CanvasScaler c = gameObject.GetComponent<CanvasScaler>();
+        float i = (Mathf.Floor(Camera.main.aspect * 10) / 10);
+        if (i <= (Mathf.Floor(5.625f) / 10))
+        {
+            c.matchWidthOrHeight = 0;
+        }
+        else
+        {
+            c.matchWidthOrHeight = 1;
+        }
+    }
+}
