@@ -1,4 +1,5 @@
 using UnityEngine;
+using Unity.Notifications.Android;
 
 public class scr_Notification : MonoBehaviour
 {
@@ -6,12 +7,20 @@ public class scr_Notification : MonoBehaviour
     
     void Start()
     {
+        if (!scr_Perm.pushnotstart)
+        {
+            AndroidNotificationCenter.RegisterNotificationChannel(new AndroidNotificationChannel("channel_id", "Clean the Beach", "Reminder", Importance.Default));
+            scr_Perm.pushnotstart = true;
+            scr_Perm.Save();
+        }
     }
 
     private void OnApplicationPause(bool isPause)
     {
         if (isPause)
         {
+            AndroidNotificationCenter.CancelAllNotifications();
+            AndroidNotificationCenter.SendNotification(new AndroidNotification(title, content, System.DateTime.Now.AddDays(1)), "channel_id");
         }
     }
 }
