@@ -17,12 +17,12 @@ public static class Host
         Load(0);
     }
 
-    // A scene is loaded and its first frame played, as Unity shows it; it fades in as after the game's own changes.
+    // A scene is loaded and plays its first quarter second: it fades in, as after the game's own scene changes.
     static void Load(int scene)
     {
         Scr_Fade.SetScene(scene);
         Engine.LoadScene(scene);
-        Frames(1);
+        Frames(15);
     }
 
     public static void Frames(int n)

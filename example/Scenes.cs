@@ -29,6 +29,14 @@ public static class Scenes
         return t;
     }
 
+    // The pieces of an end panel, popped one by one; a text and its outline copy.
+    static GameObject[] Pieces(GameObject panel, int n)
+    {
+        return Enumerable.Range(1, n).Select(i => Ui(panel.name + "Piece" + i, panel.transform, false)).ToArray();
+    }
+
+    static (Text, Text) Pair(string name, GameObject piece) { return (Txt(name, piece.transform), Txt(name + "Out", piece.transform)); }
+
     static T Art<T>(string name) where T : UnityEngine.Object, new() { return new T { name = name }; }
     static Texture[] Textures(string name, int n) { return Enumerable.Range(1, n).Select(i => Art<Texture>(name + i)).ToArray(); }
 
@@ -121,20 +129,17 @@ public static class Scenes
         game._txt_coin = Txt("Coin", canvas);
 
         game.obj_win = Ui("Win", canvas, false);
-        game.obj_winPanel = new GameObject[5];
-        for (int i = 0; i < 5; i++) game.obj_winPanel[i] = Ui("WinPiece" + (i + 1), game.obj_win.transform, false);
-        game.EndLevel = Txt("WinLevel", game.obj_winPanel[0].transform); game.EndLevelOut = Txt("WinLevelOut", game.obj_winPanel[0].transform);
-        game.txt_endScore = Txt("WinScore", game.obj_winPanel[1].transform); game.txt_endScoreOut = Txt("WinScoreOut", game.obj_winPanel[1].transform);
-        game.txt_endBest = Txt("WinBest", game.obj_winPanel[2].transform); game.txt_endBestOut = Txt("WinBestOut", game.obj_winPanel[2].transform);
-        game.txt_endCrystal = Txt("WinCrystals", game.obj_winPanel[3].transform); game.txt_endCrystalOut = Txt("WinCrystalsOut", game.obj_winPanel[3].transform);
+        game.obj_winPanel = Pieces(game.obj_win, 5);
+        (game.EndLevel, game.EndLevelOut) = Pair("WinLevel", game.obj_winPanel[0]);
+        (game.txt_endScore, game.txt_endScoreOut) = Pair("WinScore", game.obj_winPanel[1]);
+        (game.txt_endBest, game.txt_endBestOut) = Pair("WinBest", game.obj_winPanel[2]);
+        (game.txt_endCrystal, game.txt_endCrystalOut) = Pair("WinCrystals", game.obj_winPanel[3]);
         Txt("NextLevel", game.obj_winPanel[4].transform, "NEXT LEVEL");
-
         game.obj_fail = Ui("Fail", canvas, false);
-        game.obj_losePanel = new GameObject[4];
-        for (int i = 0; i < 4; i++) game.obj_losePanel[i] = Ui("FailPiece" + (i + 1), game.obj_fail.transform, false);
-        game.FEndLevel = Txt("FailLevel", game.obj_losePanel[0].transform); game.FEndLevelOut = Txt("FailLevelOut", game.obj_losePanel[0].transform);
-        game.txt_FendScore = Txt("FailScore", game.obj_losePanel[1].transform); game.txt_FendScoreOut = Txt("FailScoreOut", game.obj_losePanel[1].transform);
-        game.txt_FendBest = Txt("FailBest", game.obj_losePanel[2].transform); game.txt_FendBestOut = Txt("FailBestOut", game.obj_losePanel[2].transform);
+        game.obj_losePanel = Pieces(game.obj_fail, 4);
+        (game.FEndLevel, game.FEndLevelOut) = Pair("FailLevel", game.obj_losePanel[0]);
+        (game.txt_FendScore, game.txt_FendScoreOut) = Pair("FailScore", game.obj_losePanel[1]);
+        (game.txt_FendBest, game.txt_FendBestOut) = Pair("FailBest", game.obj_losePanel[2]);
         Txt("Retry", game.obj_losePanel[3].transform, "RETRY");
 
         game.obj_perfectText = Txt("PerfectText", canvas, "", false).gameObject;

@@ -201,7 +201,7 @@ public class JobTests : Play
     public void Map_BuysPiecesWithGemsAndGoesBack()
     {
         Start(gems: 130);
-        Do("frames 12", "press scr_Game.ClickMap", "frames 30");
+        Do("press scr_Game.ClickMap", "frames 30");
         Assert.Equal(1, Engine.scene);
         Assert.Equal("25", T("Cost"));
         Assert.False(G("MapPiece1").activeSelf);
@@ -282,7 +282,7 @@ public class JobTests : Play
     public void Fade_OutBeforeTheNextSceneAndInAfter()
     {
         Start();
-        Do("frames 12", "press scr_Game.ClickMap", "frames 6");
+        Do("press scr_Game.ClickMap", "frames 6");
         Assert.Equal(0.5f, G("Fade").GetComponent<Image>().color.a, 1);
         Do("frames 5");
         Assert.Equal(0, Engine.scene);

@@ -56,9 +56,11 @@ public abstract class Play : IDisposable
     protected static GameObject G(string name) { return Engine.objects.Last(g => g.name == name); }
     protected static string T(string name) { return G(name).GetComponent<Text>().text; }
 
+    // No script may have thrown (the engine logs what a message throws and goes on, as Unity does).
     public void Dispose()
     {
         Console.SetOut(console);
         Directory.Delete(dir, true);
+        Assert.DoesNotContain("Exception", Log);
     }
 }
