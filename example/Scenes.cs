@@ -59,10 +59,9 @@ public static class Scenes
 
     static void View()
     {
-        GameObject cam = Go("Main Camera", null, typeof(Camera));
+        GameObject cam = Go("Main Camera", null, typeof(Camera), typeof(scr_Camera));
         cam.tag = "MainCamera";
         cam.transform.localPosition = new Vector3(0, 25, -30);
-        Go("CameraRig", cam.transform).AddComponent<scr_Camera>().transform.localPosition = new Vector3(0, 0, -10);
         Go("EventSystem").AddComponent<EventSystem>();
     }
 

@@ -268,13 +268,18 @@ public class JobTests : Play
     [Fact]
     public void ScreenFit_NarrowScreensMoveTheCameraAndMatchWidth()
     {
+        float Behind() { return Camera.main.transform.position.y - scr_Player.tr.position.y; }
+        Start();
+        float normal = Behind();
         Screen.width = 1080; Screen.height = 2340;
         Host.Start();
-        Assert.Equal(-10 * 1.21875f, G("CameraRig").transform.localPosition.z, 3);
+        Assert.Equal(normal * 1.21875f, Behind(), 3);
         Assert.Equal(0, G("Canvas").GetComponent<CanvasScaler>().matchWidthOrHeight);
+        Do("tap", "frames 20");
+        Assert.Equal(normal * 1.21875f, Behind(), 3);
         Screen.width = 1080; Screen.height = 1620;
         Host.Start();
-        Assert.Equal(-10, G("CameraRig").transform.localPosition.z, 3);
+        Assert.Equal(normal, Behind(), 3);
         Assert.Equal(1, G("Canvas").GetComponent<CanvasScaler>().matchWidthOrHeight);
     }
 
