@@ -19,7 +19,7 @@ public class scr_LevelBar : MonoBehaviour
 
             if (scr_Perm.i_stages % 2== 0)
             {
-                int i_center = (int)scr_Perm.i_stages / 2;
+                int i_center = scr_Perm.i_stages / 2;
                 float f_position = -f_a * i_center + f_a / 2;
 
                 for (int a = 0; a < scr_Perm.i_stages; a++)
@@ -34,7 +34,7 @@ public class scr_LevelBar : MonoBehaviour
             }
             else
             {
-                int i_center = (int)scr_Perm.i_stages / 2;
+                int i_center = scr_Perm.i_stages / 2;
                 float f_position = -f_a * i_center;
 
                 for (int a = 0; a < scr_Perm.i_stages; a++)
