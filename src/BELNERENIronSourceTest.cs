@@ -68,7 +68,7 @@ public class BELNERENIronSourceTest : MonoBehaviour
         if (GUILayout.Button("banner show", GUILayout.Width(400), GUILayout.Height(200))) 
         {
            Debug.Log ("banner show");
-           BELNERENIronSourceManager.Instance.ShowBannerView (1 * 0);
+           BELNERENIronSourceManager.Instance.ShowBannerView (0);
         }
         
         if (GUILayout.Button("banner hide", GUILayout.Width(400), GUILayout.Height(200)))
@@ -93,7 +93,7 @@ public class BELNERENIronSourceTest : MonoBehaviour
         if (GUILayout.Button("interstitial show", GUILayout.Width(400), GUILayout.Height(200))) 
         {
             Debug.Log ("interstitial show");
-            BELNERENIronSourceManager.Instance.ShowInterstitialAd (1 * 0);
+            BELNERENIronSourceManager.Instance.ShowInterstitialAd (0);
         }
 
         
@@ -106,7 +106,7 @@ public class BELNERENIronSourceTest : MonoBehaviour
         if (GUILayout.Button("video show", GUILayout.Width(400), GUILayout.Height(200))) 
         {
             Debug.Log ("video show");
-            BELNERENIronSourceManager.Instance.ShowRewardedVideoAd (1 * 0);
+            BELNERENIronSourceManager.Instance.ShowRewardedVideoAd (0);
         }
 
         if (GUILayout.Button("ValidateIntegration", GUILayout.Width(200), GUILayout.Height(200))) 
