@@ -29,8 +29,7 @@ public class scr_ExclamationMark : MonoBehaviour
         if (bl_stay)
         {
             delta += Time.deltaTime;
-            float dur = 0.75f;
-            if (delta >= dur)
+            if (delta >= 0.75f)
             {
                 bl_down = true;
                 bl_stay = false;

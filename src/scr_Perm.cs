@@ -105,10 +105,7 @@ public class scr_Perm : MonoBehaviour
 
     public bool CheckNet()
     {
-        bool isShowReady = false;
-        if (BELNERENIronSourceManager.Instance.IsRewardedVideoReady())
-            isShowReady = true;
-        return isShowReady;
+        return BELNERENIronSourceManager.Instance.IsRewardedVideoReady();
     }
 
     public bool ShowReward()
@@ -224,8 +221,7 @@ public class scr_Perm : MonoBehaviour
 
 void SetEnvironment()
     {
-        int i = 6;
-        environment = i_level%(i*5)/5;
+        environment = i_level%(6*5)/5;
 
         if (environment == 0)
         {
