@@ -119,7 +119,7 @@ public class scr_Game : MonoBehaviour {
     public Mesh[] mesh;
     public Mesh ms_crystal;
     public Material mat_crystal;
-    Transform tr_temp, tr;
+    Transform tr_end, tr_balls;
 
     static int s;
 
@@ -378,18 +378,18 @@ public class scr_Game : MonoBehaviour {
 
     int SpawnCollectables(int i) {
         if (i == 0)
-            tr = Instantiate(obj_balls1[UnityEngine.Random.Range(0, obj_balls1.Length)]).transform;
+            tr_balls = Instantiate(obj_balls1[UnityEngine.Random.Range(0, obj_balls1.Length)]).transform;
         else if (i == 1)
-            tr = Instantiate(obj_balls2[UnityEngine.Random.Range(0, obj_balls2.Length)]).transform;
+            tr_balls = Instantiate(obj_balls2[UnityEngine.Random.Range(0, obj_balls2.Length)]).transform;
         else if (i == 2)
-            tr = Instantiate(obj_balls3[UnityEngine.Random.Range(0, obj_balls3.Length)]).transform;
+            tr_balls = Instantiate(obj_balls3[UnityEngine.Random.Range(0, obj_balls3.Length)]).transform;
         else if (i == 3)
-            tr = Instantiate(obj_balls4[UnityEngine.Random.Range(0, obj_balls4.Length)]).transform;
+            tr_balls = Instantiate(obj_balls4[UnityEngine.Random.Range(0, obj_balls4.Length)]).transform;
         else if (i == 4)
-            tr = Instantiate(obj_balls5[UnityEngine.Random.Range(0, obj_balls5.Length)]).transform;
+            tr_balls = Instantiate(obj_balls5[UnityEngine.Random.Range(0, obj_balls5.Length)]).transform;
         v3_spawnPos.y = 1;
 
-        foreach (MeshFilter mf in tr.GetComponentsInChildren<MeshFilter>()) {
+        foreach (MeshFilter mf in tr_balls.GetComponentsInChildren<MeshFilter>()) {
             if (CheckLastStage(i)) {
                 if (mf.tag != "Enemy" && mf.tag != "BOOM" && mf.tag != "Deko") {
                     mf.mesh = ms_crystal;
@@ -407,7 +407,7 @@ public class scr_Game : MonoBehaviour {
 
         int i_enemy = 0;
         List<Transform> tr_enemies = new List<Transform>();
-        foreach (Transform t in tr) {
+        foreach (Transform t in tr_balls) {
             if (t.tag == "Enemy") {
                 t.gameObject.SetActive(false);
                 foreach (string s in scr_Perm.type) {
@@ -428,22 +428,22 @@ public class scr_Game : MonoBehaviour {
         }
 
         if (CheckLastStage(i)) {
-            foreach (Transform t in tr) {
+            foreach (Transform t in tr_balls) {
                 if (t.tag == "Enemy") {
                     t.gameObject.SetActive(false);
                 }
             }
         }
 
-        tr.position = v3_spawnPos;
+        tr_balls.position = v3_spawnPos;
 
-        int i_b = 0;
+        int i_balls = 0;
         Transform tr_dummy = new GameObject().transform;
-        float f = UnityEngine.Random.Range(0, 2) == 1 ? 1 : -1;
+        float fl_mirror = UnityEngine.Random.Range(0, 2) == 1 ? 1 : -1;
 
         if (UnityEngine.Random.Range(0, 2) == 0) {
-            tr.localEulerAngles = new Vector3(0, -180, 0);
-            foreach (Transform t in tr) {
+            tr_balls.localEulerAngles = new Vector3(0, -180, 0);
+            foreach (Transform t in tr_balls) {
                 if (!t.name.Contains("Enemy2")) {
                     tr_dummy.position = t.position - Vector3.forward * 4;
                     t.LookAt(tr_dummy);
@@ -451,14 +451,14 @@ public class scr_Game : MonoBehaviour {
             }
         }
         Destroy(tr_dummy.gameObject);
-        foreach (Transform t in tr) {
+        foreach (Transform t in tr_balls) {
             if (!t.name.Contains("Enemy2") && t.tag == "Enemy") {
                 tr_dummy.position = t.position - Vector3.forward;
                 t.LookAt(tr_dummy);
             }
         }
 
-        foreach (Transform t in tr) {
+        foreach (Transform t in tr_balls) {
             if (t.tag != "Enemy" && t.tag != "BOOM") {
                 t.tag = "Ball";
                 t.gameObject.layer = 11;
@@ -470,11 +470,11 @@ public class scr_Game : MonoBehaviour {
                 r.angularDrag = 0;
                 r.useGravity = true;
                 r.interpolation = RigidbodyInterpolation.None;
-                ++i_b;
+                ++i_balls;
             }
-            t.localPosition = new Vector3(t.localPosition.x * f, t.localPosition.y, t.localPosition.z);
+            t.localPosition = new Vector3(t.localPosition.x * fl_mirror, t.localPosition.y, t.localPosition.z);
         }
-        foreach (Transform t in tr) {
+        foreach (Transform t in tr_balls) {
             if (t.name.Contains("Enemy3")) {
                 t.localPosition = new Vector3(t.localPosition.x, 0.5f, t.localPosition.z);
             }
@@ -482,23 +482,23 @@ public class scr_Game : MonoBehaviour {
 
         if (i == scr_Perm.i_stages - 1) {
             if (SpawnHouse() == 0 && SpawnForest() == 0) {
-                tr_temp = Instantiate(pref_end[UnityEngine.Random.Range(0, pref_end.Length)].transform);
+                tr_end = Instantiate(pref_end[UnityEngine.Random.Range(0, pref_end.Length)].transform);
             }
             else if (SpawnHouse() == 1 || SpawnHouse() == 2) {
-                tr_temp = Instantiate(pref_endHouse[UnityEngine.Random.Range(0, pref_endHouse.Length)].transform).transform;
+                tr_end = Instantiate(pref_endHouse[UnityEngine.Random.Range(0, pref_endHouse.Length)].transform).transform;
             }
             else if (SpawnForest() != 0) {
-                tr_temp = Instantiate(pref_endForest[UnityEngine.Random.Range(0, pref_endForest.Length)].transform).transform;
+                tr_end = Instantiate(pref_endForest[UnityEngine.Random.Range(0, pref_endForest.Length)].transform).transform;
             }
 
             if (i == 0)
-                v3_spawnPos.z += tr_temp.localScale.z / 2f + tr_preStage.localScale.z / 2f + 10;
+                v3_spawnPos.z += tr_end.localScale.z / 2f + tr_preStage.localScale.z / 2f + 10;
             else
-                v3_spawnPos.z += tr_temp.localScale.z / 2f + tr_preStage.localScale.z / 2f + 10;
+                v3_spawnPos.z += tr_end.localScale.z / 2f + tr_preStage.localScale.z / 2f + 10;
             v3_spawnPos.y = -25.5f;
-            tr_temp.position = v3_spawnPos;
+            tr_end.position = v3_spawnPos;
         }
-        return i_b;
+        return i_balls;
     }
 
     bool CheckLastStage(int i) {
@@ -714,13 +714,13 @@ public class scr_Game : MonoBehaviour {
     [Space(32)]
     public GameObject obj_Revive;
     public Image img_fillRevive;
-    float t;
+    float fl_reviveTime;
 
     void fillTime() {
         if (obj_Revive.activeInHierarchy) {
-            t += Time.deltaTime;
-            img_fillRevive.fillAmount = t / 3;
-            if (t >= 3) {
+            fl_reviveTime += Time.deltaTime;
+            img_fillRevive.fillAmount = fl_reviveTime / 3;
+            if (fl_reviveTime >= 3) {
                 obj_Revive.SetActive(false);
                 End(won);
             }
