@@ -8,8 +8,8 @@ public class scr_BOOM : MonoBehaviour
     public float stärke = 1f;
     private bool move = true;
     private Transform tr;
-    private Vector3 v30;
-    private Vector3 v31;
+    private Vector3 v3_right;
+    private Vector3 v3_left;
     private bool bl_hin;
     public ParticleSystem ps;
     public GameObject obj_fire;
@@ -18,11 +18,11 @@ public class scr_BOOM : MonoBehaviour
     {
         tr = transform;
 
-        v30 = tr.localPosition;
-        v31 = v30;
+        v3_right = tr.localPosition;
+        v3_left = v3_right;
 
-        v31.x -= moveDist / 2;
-        v30.x += moveDist / 2;
+        v3_left.x -= moveDist / 2;
+        v3_right.x += moveDist / 2;
 
         bl_hin = Random.Range(0, 2) == 1;
 
@@ -35,18 +35,18 @@ public class scr_BOOM : MonoBehaviour
         {
             if (bl_hin)
             {
-                tr.localPosition = Vector3.Lerp(tr.localPosition, v30, speed * Time.deltaTime);
+                tr.localPosition = Vector3.Lerp(tr.localPosition, v3_right, speed * Time.deltaTime);
 
-                if (tr.localPosition.x >= v30.x - 0.25f)
+                if (tr.localPosition.x >= v3_right.x - 0.25f)
                 {
                     bl_hin = false;
                 }
             }
             else
             {
-                tr.localPosition = Vector3.Lerp(tr.localPosition, v31, speed * Time.deltaTime);
+                tr.localPosition = Vector3.Lerp(tr.localPosition, v3_left, speed * Time.deltaTime);
 
-                if (tr.localPosition.x <= v31.x + 0.25f)
+                if (tr.localPosition.x <= v3_left.x + 0.25f)
                 {
                     bl_hin = true;
                 }

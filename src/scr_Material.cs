@@ -6,7 +6,7 @@ public class scr_Material : MonoBehaviour
 
     public static bool bl_staranim;
 
-    float f; Color c;int i;
+    float fl_hue; Color c_star;int i_frame;
 
     void Start()
     {
@@ -16,23 +16,23 @@ public class scr_Material : MonoBehaviour
 
     private void LateUpdate()
     {
-        if (i == 3)
+        if (i_frame == 3)
         {
-            f += Time.deltaTime*500;
+            fl_hue += Time.deltaTime*500;
 
             if (bl_staranim)
             {
-                if (f>=360)
+                if (fl_hue>=360)
                 {
-                    f = 0;
+                    fl_hue = 0;
                 }
 
-                c = Color.HSVToRGB(f / 360, 0.75f, 1);
-                mat_starplayer.color = c;
+                c_star = Color.HSVToRGB(fl_hue / 360, 0.75f, 1);
+                mat_starplayer.color = c_star;
             }
 
-            i = 0;
+            i_frame = 0;
         }
-        i++;
+        i_frame++;
     }
 }

@@ -9,7 +9,7 @@ public class scr_Player : MonoBehaviour
     public static Transform tr; Rigidbody rb; Transform tr_camera;
     public BoxCollider box_; public static BoxCollider box;
     Vector3 v3_cameraDistance; Vector3 v3_cameraDistanceTo; Vector3 v3_camEndLook = new Vector3(-7.5f, 0, 0); Vector3 v3_cameraX;
-    Vector3 v3; Vector3 v3_ = new Vector3(0, 5, 62);
+    Vector3 v3_velocity; Vector3 v3_ballVelocity = new Vector3(0, 5, 62);
     Vector3 v3_move;
     Vector3 v3_now;
 
@@ -108,7 +108,7 @@ public class scr_Player : MonoBehaviour
     {
         if (scr_Game.bl_start)
         {
-            v3 = (v3_move - rb.position) * 1000 * Time.deltaTime;
+            v3_velocity = (v3_move - rb.position) * 1000 * Time.deltaTime;
 
             if (bl_move)
             {
@@ -118,9 +118,9 @@ public class scr_Player : MonoBehaviour
                 }
             }
 
-            v3.z = bl_move ? speedNow : 0;
+            v3_velocity.z = bl_move ? speedNow : 0;
 
-            rb.velocity = v3;
+            rb.velocity = v3_velocity;
             v3_now.x = rb.position.x; v3_now.z = rb.position.z; v3_now.y = 0;
             rb.position = v3_now;
 
@@ -169,7 +169,7 @@ public class scr_Player : MonoBehaviour
         {
             if (other.tag == "Ball")
             {
-                other.GetComponent<Rigidbody>().velocity = v3_;
+                other.GetComponent<Rigidbody>().velocity = v3_ballVelocity;
             }
         }
     }
