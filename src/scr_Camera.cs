@@ -4,8 +4,8 @@ public class scr_Camera : MonoBehaviour
 {
     void Start()
     {
-        float i = (Mathf.Floor(Camera.main.aspect * 10) / 10);
-        if (i <= (Mathf.Floor(5.625f) / 10))
+        float fl_aspect = (Mathf.Floor(Camera.main.aspect * 10) / 10);
+        if (fl_aspect <= (Mathf.Floor(5.625f) / 10))
         {
             float f = 720f / Screen.width * Screen.height / 1280;
             transform.localPosition *= f;

@@ -6,8 +6,8 @@ public class scr_Canvas : MonoBehaviour
     void Start()
     {
         CanvasScaler c = gameObject.GetComponent<CanvasScaler>();
-        float i = (Mathf.Floor(Camera.main.aspect * 10) / 10);
-        if (i <= (Mathf.Floor(5.625f) / 10))
+        float fl_aspect = (Mathf.Floor(Camera.main.aspect * 10) / 10);
+        if (fl_aspect <= (Mathf.Floor(5.625f) / 10))
         {
             c.matchWidthOrHeight = 0;
         }

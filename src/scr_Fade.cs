@@ -10,7 +10,7 @@ public class Scr_Fade : MonoBehaviour
     private Image img;
     private Color col;
     bool bl_forward;
-    private static int s;
+    private static int i_scene;
 
     // Use this for initialization
     void Start()
@@ -21,7 +21,7 @@ public class Scr_Fade : MonoBehaviour
     }
     public static void SetScene(int scene)
     {
-        s = scene;
+        i_scene = scene;
         bl_aktiv = true;
     }
     // Update is called once per frame
@@ -35,7 +35,7 @@ public class Scr_Fade : MonoBehaviour
                 if (col.a >= 1f)
                 {
                     bl_forward = false;
-                    SceneManager.LoadScene(s);
+                    SceneManager.LoadScene(i_scene);
                 }
             }
             else

@@ -13,14 +13,14 @@ public class scr_LevelBar : MonoBehaviour
     {
         img_level = new Image[scr_Perm.i_stages];
 
-            float f_a = 40f;
+            float f_spacing = 40f;
 
             Vector3 v3 = new Vector3();
 
             if (scr_Perm.i_stages % 2== 0)
             {
                 int i_center = scr_Perm.i_stages / 2;
-                float f_position = -f_a * i_center + f_a / 2;
+                float f_position = -f_spacing * i_center + f_spacing / 2;
 
                 for (int a = 0; a < scr_Perm.i_stages; a++)
                 {
@@ -28,14 +28,14 @@ public class scr_LevelBar : MonoBehaviour
                     clone = Instantiate(pref_levelImg).transform;
                     img_level[a] = clone.GetComponent<Image>();
                     clone.SetParent(transform, false);
-                    v3 = new Vector3(f_position + f_a * a, 0, 0);
+                    v3 = new Vector3(f_position + f_spacing * a, 0, 0);
                     clone.localPosition = v3;
                 }
             }
             else
             {
                 int i_center = scr_Perm.i_stages / 2;
-                float f_position = -f_a * i_center;
+                float f_position = -f_spacing * i_center;
 
                 for (int a = 0; a < scr_Perm.i_stages; a++)
                 {
@@ -43,18 +43,18 @@ public class scr_LevelBar : MonoBehaviour
                     clone = Instantiate(pref_levelImg).transform;
                     img_level[a] = clone.GetComponent<Image>();
                     clone.SetParent(transform, false);
-                    v3 = new Vector3(f_position + f_a * a, 0, 0);
+                    v3 = new Vector3(f_position + f_spacing * a, 0, 0);
                     clone.localPosition = v3;
                 }
             }
 
         img_last.transform.SetParent(transform, false);
-        float f_b = img_level[img_level.Length - 1].transform.localPosition.x + f_a / 2 + img_last.GetComponent<RectTransform>().sizeDelta.x / 2;
-        img_last.transform.localPosition = new Vector3(f_b, 0, 0);
+        float f_x = img_level[img_level.Length - 1].transform.localPosition.x + f_spacing / 2 + img_last.GetComponent<RectTransform>().sizeDelta.x / 2;
+        img_last.transform.localPosition = new Vector3(f_x, 0, 0);
 
         img_first.transform.SetParent(transform, false);
-        f_b = img_level[0].transform.localPosition.x - f_a / 2 - img_first.GetComponent<RectTransform>().sizeDelta.x / 2;
-        img_first.transform.localPosition = new Vector3(f_b, 0, 0);
+        f_x = img_level[0].transform.localPosition.x - f_spacing / 2 - img_first.GetComponent<RectTransform>().sizeDelta.x / 2;
+        img_first.transform.localPosition = new Vector3(f_x, 0, 0);
 
         img_levelS = img_level;
     }
