@@ -211,7 +211,7 @@ public static class Scenes
     }
 
     // A group of balls for stage n (more at each stage), with the three kinds of enemy beside the track and a bomb.
-    // The balls stay untagged here: scr_Game.SpawnBalls tags them "Ball" on the copy it places.
+    // The balls stay untagged here: scr_Game.SpawnCollectables tags them "Ball" on the copy it places.
     static GameObject Balls(int n)
     {
         GameObject group = Go("Balls" + n);
