@@ -60,7 +60,7 @@ public static class Host
         string[] w = arg.Split(' ');
         string[] name = w[0].Split('.');
         Component target = Engine.objects.SelectMany(g => g.GetComponentsInChildren<Component>()).FirstOrDefault(c => c.GetType().Name == name[0]);
-        MethodInfo m = target == null ? null : target.GetType().GetMethod(name[1 % name.Length]);
+        MethodInfo m = target == null || name.Length < 2 ? null : target.GetType().GetMethod(name[1]);
         if (m == null) { Console.WriteLine("press: no " + w[0] + " here"); return; }
         object[] args = null;
         if (w.Length > 1) args = new object[] { bool.TryParse(w[1], out bool b) ? b : (object)int.Parse(w[1]) };
